@@ -173,6 +173,9 @@ public class UIManager : MonoBehaviour {
             ResumeScreen.SetActive(false);
             HomeScreen.SetActive(true);
             CurrentScreenState = ScreenState.HomeScreen;
+            // Leaving the innings unfreezes time and drops its pending ball, so the next game bowls anew.
+            Time.timeScale = 1;
+            GameManager.Instance.StopCoroutine("ThrowBallDelay");
         }
         catch (System.Exception ex)
         {

@@ -169,6 +169,33 @@ public class JobTests
     }
 
     [Fact]
+    public void HomeFromPause_ByButtonOrEscape_NextGameBowlsAsNew()
+    {
+        StartInnings();
+        Run(2);
+        Ui.InGamePauseTapped();
+        Ui.ResumeHomeTapped();
+        Assert.Equal(ScreenState.HomeScreen, Ui.CurrentScreenState);
+        Assert.True(Ui.HomeScreen.activeSelf);
+        Assert.False(Ui.ResumeScreen.activeSelf);
+
+        StartInnings();
+        Ui.InGamePauseTapped();
+        Escape();
+        Assert.Equal(ScreenState.HomeScreen, Ui.CurrentScreenState);
+
+        StartInnings();
+        var balls = Game.TargetBalls;
+        Run(3.75);
+        Assert.Null(Ball);
+        Run(0.25);
+        Assert.NotNull(Ball);
+        Assert.Equal(balls - 1, Game.CurrentBalls);
+        Run(4);
+        Assert.Equal(balls - 2, Game.CurrentBalls);
+    }
+
+    [Fact]
     public void WatchVideo_GivesOneMoreBallOnceUnityAdsIsReady()
     {
         Scene.Load();
