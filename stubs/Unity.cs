@@ -34,8 +34,7 @@ namespace UnityEngine
 
         public static Object FindObjectOfType(Type type)
         {
-            return EngineLoop.scene.Where(gameObject => gameObject.activeSelf)
-                .SelectMany(gameObject => gameObject.components).FirstOrDefault(type.IsInstanceOfType);
+            return EngineLoop.ActiveComponents().FirstOrDefault(type.IsInstanceOfType);
         }
 
         // As in Unity, a destroyed object equals null.
@@ -249,8 +248,7 @@ namespace UnityEngine
             keysDown.Clear();
             keysDown.UnionWith(pressed);
             pressed.Clear();
-            var behaviours = scene.Where(gameObject => gameObject.activeSelf)
-                .SelectMany(gameObject => gameObject.components).OfType<MonoBehaviour>().ToList();
+            var behaviours = ActiveComponents().OfType<MonoBehaviour>().ToList();
             foreach (var behaviour in behaviours)
                 if (started.Add(behaviour)) Call(behaviour, "Start");
             foreach (var behaviour in behaviours)
@@ -273,6 +271,11 @@ namespace UnityEngine
             Time.timeScale = 1;
             QuitCalled = false;
             Advertisements.Advertisement.isInitialized = false;
+        }
+
+        internal static IEnumerable<Component> ActiveComponents()
+        {
+            return scene.Where(gameObject => gameObject.activeSelf).SelectMany(gameObject => gameObject.components);
         }
 
         internal static void Start(MonoBehaviour owner, string name, IEnumerator body)
