@@ -66,7 +66,7 @@ public static class Scene
         }
     }
 
-    /// <summary>One line: the screen, the video panel, each wired Text, the animator's Shot and the bat.</summary>
+    /// <summary>One line: the screen, the video panel, each wired Text, the animator's Shot, the bat and the ball.</summary>
     public static string Describe()
     {
         var ui = UIManager.Instance;
@@ -74,6 +74,7 @@ public static class Scene
         var texts = Texts.Select(name => (Text)typeof(UIManager).GetField(name).GetValue(ui)).Append(game.statusLabel);
         return ui.CurrentScreenState + " | VideoAdPanel " + (ui.VideoAdPanel.activeSelf ? "open" : "closed") + " | "
             + string.Join(" | ", texts.Select(text => text.name + " \"" + text.text + "\""))
-            + " | Shot " + game.Anim.GetInteger("Shot") + " | BatCollider " + (game.BatCollider.activeSelf ? "active" : "inactive");
+            + " | Shot " + game.Anim.GetInteger("Shot") + " | BatCollider " + (game.BatCollider.activeSelf ? "active" : "inactive")
+            + " | Ball " + (GameObject.Find("Ball(Clone)") != null ? "bowled" : "none");
     }
 }
