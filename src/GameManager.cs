@@ -113,11 +113,12 @@ public class GameManager : MonoBehaviour {
         GameManager.Instance.RepositionStumps();
         DestroyBall();
         CanOut = true;
-        previousBall = Instantiate(Ball);
         RunStateEnabler = false;
         if (CurrentWicket > 0 && CurrentScore <TargetScore && CurrentBalls > 0)
         {
           
+            // A ball is bowled only while the innings goes on, and each one bowled is counted.
+            previousBall = Instantiate(Ball);
             StartCoroutine("ThrowBallDelay");
             CurrentBalls--;
           

@@ -127,7 +127,9 @@ public class JobTests
         Assert.Equal((balls - 2).ToString(), Ui.CurrentBallsLeft.text);
 
         Game.CurrentScore = Game.TargetScore;
-        Run(6.75);
+        Run(4);
+        Assert.Null(Ball);
+        Run(2.75);
         Assert.False(Ui.VideoAdPanel.activeSelf);
         Run(0.25);
         Assert.True(Ui.VideoAdPanel.activeSelf);
@@ -213,9 +215,9 @@ public class JobTests
         Assert.Equal(1, Game.CurrentBalls);
         Assert.Equal("1", Ui.CurrentBallsLeft.text);
         Assert.False(Ui.VideoAdPanel.activeSelf);
-        var last = Ball;
+        Assert.Null(Ball);
         Run(4);
-        Assert.True(last == null);
+        Assert.NotNull(Ball);
         Assert.Equal(0, Game.CurrentBalls);
     }
 
