@@ -189,6 +189,9 @@ public class GameManager : MonoBehaviour {
 #else
         string adUnitId = "unexpected_platform";
 #endif
+        // Release the previous interstitial.
+        if (interstitial != null)
+            interstitial.Destroy();
         // Initialize an InterstitialAd.
         interstitial = new GoogleMobileAds.Api.InterstitialAd(adUnitId);
         // Create an empty ad request.

@@ -105,6 +105,12 @@ namespace GoogleMobileAds.Api
             loaded = false;
             Shown("interstitial");
         }
+
+        public void Destroy()
+        {
+            loaded = false;
+            Debug.Log("AdMob: interstitial destroyed");
+        }
     }
 
     public class RewardBasedVideoAd : Ad
