@@ -140,7 +140,7 @@ public class GameManager : MonoBehaviour {
     }
 
 
-    #region FreeAdmobBacklogAdmob
+    #region Admob
     public void RequestBannerAdmob()
     {
 #if UNITY_EDITOR
@@ -250,7 +250,7 @@ public class GameManager : MonoBehaviour {
  
     #endregion
 
-    #endregion FreeAdmobBacklogAdmob
+    #endregion Admob
 
     #region UnityVideo
     
