@@ -86,7 +86,7 @@ public class UIManager : MonoBehaviour {
         }
         catch (System.Exception ex)
         {
-            Debug.Log(ex.Message.ToString());
+            Debug.Log(ex.Message);
         }
     }
     #endregion HomePlayTapped()
@@ -105,7 +105,7 @@ public class UIManager : MonoBehaviour {
         }
         catch (System.Exception ex)
         {
-            Debug.Log(ex.Message.ToString());
+            Debug.Log(ex.Message);
         }
     }
     public void ChallengePlayTapped()
@@ -120,7 +120,7 @@ public class UIManager : MonoBehaviour {
         }
         catch (System.Exception ex)
         {
-            Debug.Log(ex.Message.ToString());
+            Debug.Log(ex.Message);
         }
     }
     #endregion ChallengePlayTapped()
@@ -141,7 +141,7 @@ public class UIManager : MonoBehaviour {
         }
         catch (System.Exception ex)
         {
-            Debug.Log(ex.Message.ToString());
+            Debug.Log(ex.Message);
         }
     }
 
@@ -162,7 +162,7 @@ public class UIManager : MonoBehaviour {
         }
         catch (System.Exception ex)
         {
-            Debug.Log(ex.Message.ToString());
+            Debug.Log(ex.Message);
         }
     }
     
@@ -179,7 +179,7 @@ public class UIManager : MonoBehaviour {
         }
         catch (System.Exception ex)
         {
-            Debug.Log(ex.Message.ToString());
+            Debug.Log(ex.Message);
         }
     }
 
@@ -197,7 +197,7 @@ public class UIManager : MonoBehaviour {
         }
         catch (System.Exception ex)
         {
-            Debug.Log(ex.Message.ToString());
+            Debug.Log(ex.Message);
         }
 
     }
@@ -216,7 +216,7 @@ public class UIManager : MonoBehaviour {
         }
         catch (System.Exception ex)
         {
-            Debug.Log(ex.Message.ToString());
+            Debug.Log(ex.Message);
         }
     }
     
@@ -232,7 +232,7 @@ public class UIManager : MonoBehaviour {
         }
         catch (System.Exception ex)
         {
-            Debug.Log(ex.Message.ToString());
+            Debug.Log(ex.Message);
         }
     }
 
