@@ -1,4 +1,4 @@
-// One test a job of ../shared/JOBS.md, through the example's scene and the engine stand-in's frames.
+// One test a job of the game, through the example's scene and the engine stand-in's frames.
 using System;
 using System.IO;
 using System.Linq;
